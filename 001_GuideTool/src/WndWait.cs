@@ -52,7 +52,8 @@ namespace GuideTool
             else
             {
                 m_thread = new System.Threading.Thread(new System.Threading.ThreadStart(ThreadFunction));
-                m_thread.Start();
+                // The worker starts once the dialog is shown, so its handle exists for BeginInvoke.
+                Shown += delegate { m_thread.Start(); };
                 ShowDialog();
             }
             return m_result;

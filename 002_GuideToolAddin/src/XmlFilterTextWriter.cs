@@ -138,6 +138,17 @@ namespace GuideToolAddin
             CheckIsIgnored();
         }
 
+        /// <summary>
+        /// Elements with content, as a document saves them, end here instead of WriteEndElement.
+        /// </summary>
+        public override void WriteFullEndElement()
+        {
+            if (!m_bIgnore)
+                base.WriteFullEndElement();
+            m_path = m_path.Substring(0, m_path.LastIndexOf('/'));
+            CheckIsIgnored();
+        }
+
         public override void WriteEntityRef(string name)
         {
             if (!m_bIgnore)
