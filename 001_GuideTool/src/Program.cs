@@ -16,7 +16,7 @@ namespace GuideTool
     {
       Application.EnableVisualStyles();
 
-      string configPath = Path.Combine(Path.GetDirectoryName(typeof(Program).Assembly.Location), "GuideTool.xml");
+      string configPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GuideTool.xml");
       Config config = new Config(configPath);
       if ((!File.Exists(configPath) && !config.Write()) || !config.Read())
       {

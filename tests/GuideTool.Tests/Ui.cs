@@ -19,7 +19,9 @@ namespace GuideTool.Tests
             while (!condition())
             {
                 Assert.True(watch.Elapsed.TotalSeconds < seconds, "timed out");
+                // Like the message loop, which raises Idle once the queue is empty; DoEvents does not.
                 Application.DoEvents();
+                Application.RaiseIdle(EventArgs.Empty);
                 Thread.Sleep(20);
             }
         }
