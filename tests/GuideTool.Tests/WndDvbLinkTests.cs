@@ -57,13 +57,20 @@ namespace GuideTool.Tests
             return TunerStore.Open().Tuners.Find(t => t.Id == tunerId);
         }
 
+        private static readonly string Settings = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GuideTool.xml");
+
+        private static Thread StartProgram()
+        {
+            Thread program = new Thread(() => typeof(WndDvbLink).Assembly.EntryPoint.Invoke(null, null));
+            program.Start();
+            return program;
+        }
+
         [Fact]
         public void StartWritesDefaultSettingsAndShowsTheFilledWindowUntilItCloses()
         {
-            string settings = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GuideTool.xml");
-            File.Delete(settings);
-            Thread program = new Thread(() => typeof(WndDvbLink).Assembly.EntryPoint.Invoke(null, null));
-            program.Start();
+            File.Delete(Settings);
+            Thread program = StartProgram();
 
             WndDvbLink wnd = null;
             Ui.WaitUntil(() => (wnd = Application.OpenForms.OfType<WndDvbLink>().FirstOrDefault(w => w != m_wnd && w.Visible)) != null);
@@ -71,10 +78,25 @@ namespace GuideTool.Tests
             Assert.Equal(new[] { "DVBLink Tuner 1", "Astra 19.2E", "Astra FTA", "3", "Enabled" }, rows[0]);
             Assert.Equal(new[] { "DVBLink Tuner 2", "Hotbird 13E", "Hotbird FTA", "2", "Disabled" }, rows[1]);
             Assert.Equal(2, rows.Length);
-            Assert.Contains("<AddinHostName>localhost</AddinHostName>", File.ReadAllText(settings));
+            Assert.Contains("<AddinHostName>localhost</AddinHostName>", File.ReadAllText(Settings));
 
             wnd.Invoke(new Action(() => Ui.Click(wnd, "Close")));
             Assert.True(program.Join(10000));
+        }
+
+        [Theory]
+        [InlineData("<Config />", "GuideTool")]
+        [InlineData("<Config><General><AddinHostName>no-such-host.invalid</AddinHostName></General></Config>", "DVBLink Synchronization")]
+        public void StartTellsWhyItCannotGoOn(string settings, string caption)
+        {
+            File.WriteAllText(Settings, settings);
+            Thread program = StartProgram();
+            Form message = null;
+            Ui.WaitUntil(() => (message = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.Visible)) != null);
+            Assert.Equal(caption, message.Text);
+            message.Invoke(new Action(() => Ui.Click(message, "OK")));
+            Assert.True(program.Join(10000));
+            File.Delete(Settings);
         }
 
         [Fact]
