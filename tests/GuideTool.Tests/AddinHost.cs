@@ -91,6 +91,7 @@ namespace GuideTool.Tests
             if (!m_process.HasExited)
                 m_process.Kill();
             m_process.WaitForExit();
+            Directory.Delete(Path.GetDirectoryName(StorePath), true);
         }
     }
 
