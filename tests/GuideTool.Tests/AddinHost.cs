@@ -5,6 +5,7 @@ using System.IO;
 using System.Text;
 using System.Threading;
 using GuideToolAddin.Proxy;
+using Microsoft.MediaCenter.Store;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -60,6 +61,15 @@ namespace GuideTool.Tests
         public static string Data(string name)
         {
             return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", name);
+        }
+
+        /// <summary>
+        /// A tuner as the store file now holds it.
+        /// </summary>
+        public static StoredTuner Stored(string storePath, long tunerId)
+        {
+            Environment.SetEnvironmentVariable("MEDIACENTER_STORE", storePath);
+            return TunerStore.Open().Tuners.Find(t => t.Id == tunerId);
         }
 
         /// <summary>

@@ -5,7 +5,6 @@ using System.Text;
 using System.Xml;
 using GuideToolAddin;
 using GuideToolAddin.Proxy;
-using Microsoft.MediaCenter.Store;
 using Xunit;
 
 namespace GuideTool.Tests

@@ -34,9 +34,9 @@ namespace GuideTool.Tests
             return channel;
         }
 
-        private static StoredTuner Stored(long tunerId)
+        private StoredTuner Stored(long tunerId)
         {
-            return TunerStore.Open().Tuners.Find(t => t.Id == tunerId);
+            return AddinHost.Stored(m_storePath, tunerId);
         }
 
         [Fact]

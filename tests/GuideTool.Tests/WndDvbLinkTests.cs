@@ -53,8 +53,7 @@ namespace GuideTool.Tests
 
         private StoredTuner Stored(long tunerId)
         {
-            Environment.SetEnvironmentVariable("MEDIACENTER_STORE", m_host.StorePath);
-            return TunerStore.Open().Tuners.Find(t => t.Id == tunerId);
+            return AddinHost.Stored(m_host.StorePath, tunerId);
         }
 
         private static readonly string Settings = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GuideTool.xml");
