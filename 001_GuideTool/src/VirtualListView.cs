@@ -159,7 +159,10 @@ namespace GuideTool
       c.Focus();
 
       _editingControl = c;
-      // Handlers are added on every call and only removed by a non-cancelled EndEditing.
+      // Handlers are removed before they are added, so a repeated call leaves one of each; only a
+      // non-cancelled EndEditing removes them for good.
+      _editingControl.Leave -= new EventHandler(_editControl_Leave);
+      _editingControl.KeyPress -= new KeyPressEventHandler(_editControl_KeyPress);
       _editingControl.Leave += new EventHandler(_editControl_Leave);
       _editingControl.KeyPress += new KeyPressEventHandler(_editControl_KeyPress);
 
@@ -237,10 +240,10 @@ namespace GuideTool
         si.fMask = (int)(Win32.ScrollInfoMask.SIF_RANGE | Win32.ScrollInfoMask.SIF_PAGE | Win32.ScrollInfoMask.SIF_POS);
         si.cbSize = Marshal.SizeOf(si);
         Win32.GetScrollInfo(Handle, (int)Win32.ScrollBarType.SB_HORZ, ref si);
-        // Column scanning starts one past the horizontal scroll position, so column 0 is never
-        // matched and outSubItemIndex stays -1 for it. The test on x is strict, so a point on a
+        // Every column is tested, column 0 included; sub-item rectangles are in client coordinates,
+        // so horizontal scrolling is already in them. The test on x is strict, so a point on a
         // column border matches nothing.
-        for(int col = si.nPos + 1; col < Math.Min(Columns.Count, si.nPos + si.nPage + 2); col++) {
+        for(int col = 0; col < Columns.Count; col++) {
           rc = GetSubItemRect(outItemIndex, col);
           if((rc.Left < x) && (x < rc.Right)) {
             outSubItemIndex = col;
@@ -526,6 +529,7 @@ namespace GuideTool
     private TextBox m_editTextBox;
 
     protected override void OnKeyDown(KeyEventArgs e) {
+      base.OnKeyDown(e);
       if(e.Control == true && e.KeyCode == Keys.A) {
         // Selects rows one message at a time, so the cost grows with VirtualItemsCount.
         for(int i = 0; i < m_virtualItemsCount; i++)
@@ -673,9 +677,11 @@ namespace GuideTool
       SetVirtualItemCount();
     }
     protected override void OnHandleDestroyed(EventArgs e) {
-      // The count is reset to 0, so after the handle is recreated the host must set
-      // VirtualItemsCount again.
-      VirtualItemsCount = 0;
+      // The count is reset to 0 only when the handle goes for good; a handle recreated for a style
+      // change gets the stored count again in OnHandleCreated.
+      if(!RecreatingHandle) {
+        VirtualItemsCount = 0;
+      }
       base.OnHandleDestroyed(e);
     }
 
@@ -737,12 +743,13 @@ namespace GuideTool
       try {
         Rectangle rc = new Rectangle();
         // X carries the requested bounds portion into the message, which overwrites the buffer
-        // with the result.
+        // with the result as edges, turned here into width and height.
         rc.X = (int)bound;
         pRect = Marshal.AllocHGlobal(Marshal.SizeOf(rc));
         Marshal.StructureToPtr(rc, pRect, true);
         Win32.SendMessage(this.Handle, 4110, new IntPtr(iItem), pRect);
-        rect = (Rectangle)Marshal.PtrToStructure(pRect, typeof(Rectangle));
+        RECT edges = (RECT)Marshal.PtrToStructure(pRect, typeof(RECT));
+        rect = Rectangle.FromLTRB(edges.left, edges.top, edges.right, edges.bottom);
         return rect;
       }
       finally {

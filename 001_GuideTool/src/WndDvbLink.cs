@@ -259,8 +259,13 @@ namespace GuideTool
 
     private void OnFormClosing(object sender, FormClosingEventArgs e)
     {
-      // Closing only hides the form, so the loaded data and the event subscribers stay for the
-      // next show. The Close button takes the same path.
+      // A user's close only hides the form, so the loaded data and the event subscribers stay for
+      // the next show. The Close button takes the same path. An application exit or a Windows
+      // shutdown closes it.
+      if (e.CloseReason != CloseReason.UserClosing)
+      {
+        return;
+      }
       e.Cancel = true;
       Hide();
     }
@@ -468,8 +473,9 @@ namespace GuideTool
         return;
       }
 
-      // Any failure below returns before the list is rebuilt, so the list keeps its previous rows.
-      m_dvbLinkChannels = new Dictionary<DvbLinkConfigBase.DVBLinkDevice, List<DvbLinkConfigBase.DVBLinkChannel>>();
+      // Any failure below returns before the maps and the list are replaced, so the list keeps its
+      // previous rows and the maps their keys.
+      var dvbLinkChannels = new Dictionary<DvbLinkConfigBase.DVBLinkDevice, List<DvbLinkConfigBase.DVBLinkChannel>>();
       foreach (DvbLinkConfigBase.DVBLinkDevice device in devices)
       {
         List<DvbLinkConfigBase.DVBLinkChannel> channels;
@@ -485,7 +491,7 @@ namespace GuideTool
           return;
         }
 
-        m_dvbLinkChannels[device] = channels;
+        dvbLinkChannels[device] = channels;
       }
 
       List<TvSetupBase.Tuner> tuners;
@@ -500,21 +506,21 @@ namespace GuideTool
         return;
       }
 
-      m_tuners = new Dictionary<string, long>();
+      var tunerIds = new Dictionary<string, long>();
       foreach (TvSetupBase.Tuner t in tuners)
       {
-        m_tuners[t.Name] = t.Id;
+        tunerIds[t.Name] = t.Id;
       }
 
-      m_backgoundScanningConfigs = new Dictionary<DvbLinkConfigBase.DVBLinkDevice, BackgroundScanningConfig>();
+      var backgroundScanningConfigs = new Dictionary<DvbLinkConfigBase.DVBLinkDevice, BackgroundScanningConfig>();
       foreach (DvbLinkConfigBase.DVBLinkDevice device in devices)
       {
         // Devices with no tuner of the same name get no scanning config and no list row.
-        if (m_tuners.ContainsKey(device.DeviceName))
+        if (tunerIds.ContainsKey(device.DeviceName))
         {
           var backgroundScanningConfig = new BackgroundScanningConfig();
           success = m_tvSetup.GetBackgroundScanningConfig(
-            m_tuners[device.DeviceName],
+            tunerIds[device.DeviceName],
             out backgroundScanningConfig.Enabled,
             out backgroundScanningConfig.ScanIntervalSeconds);
           if (!success)
@@ -537,10 +543,13 @@ namespace GuideTool
             backgroundScanningConfig.ColumnText = "Enabled";
           }
 
-          m_backgoundScanningConfigs[device] = backgroundScanningConfig;
+          backgroundScanningConfigs[device] = backgroundScanningConfig;
         }
       }
 
+      m_dvbLinkChannels = dvbLinkChannels;
+      m_tuners = tunerIds;
+      m_backgoundScanningConfigs = backgroundScanningConfigs;
       LvTuners.Items.Clear();
       // Only devices with a matching tuner are listed, so every Tag is a key in all three maps.
       foreach (DvbLinkConfigBase.DVBLinkDevice device in devices)

@@ -15,6 +15,7 @@ namespace GuideTool
         private bool                m_bAllowClose;
         private System.Threading.Thread m_thread;
         private DialogResult        m_result;
+        private Exception           m_error;
 
         public WndWait()
         {
@@ -55,13 +56,25 @@ namespace GuideTool
                 // The worker starts once the dialog is shown, so its handle exists for BeginInvoke.
                 Shown += delegate { m_thread.Start(); };
                 ShowDialog();
+                // A failure of the work reaches the caller, as it does under a debugger.
+                if (m_error != null)
+                {
+                    System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(m_error).Throw();
+                }
             }
             return m_result;
         }
 
         private void ThreadFunction()
         {
-            m_doWorkHandler.Invoke(this, m_doWorkHandlerParam);
+            try
+            {
+                m_doWorkHandler.Invoke(this, m_doWorkHandlerParam);
+            }
+            catch (Exception e) when (!(e is System.Threading.ThreadAbortException))
+            {
+                m_error = e;
+            }
             // The worker thread must not touch the form directly, so the close is posted to the UI
             // thread.
             this.BeginInvoke(new MethodInvoker(delegate()

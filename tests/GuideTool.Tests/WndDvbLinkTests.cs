@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -105,6 +106,33 @@ namespace GuideTool.Tests
                 .Replace("Source=\"Hotbird FTA\" Enabled=\"true\"", "Source=\"Hotbird FTA\" Enabled=\"false\""));
             Ui.Click(m_wnd, "Refresh");
             Assert.Equal(new[] { "DVBLink Tuner 1" }, m_wnd.LvTuners.Items.Cast<ListViewItem>().Select(i => i.Text));
+        }
+
+        [Fact]
+        public void RefreshThatFailsPartwayLeavesTheRowsWorking()
+        {
+            File.WriteAllText(m_host.SettingsPath, File.ReadAllText(m_host.SettingsPath).Replace("Frequency=\"10992000\"", "Frequency=\"x\""));
+            Ui.OnDialog(dialog => Ui.Click(dialog, "OK"));
+            Ui.Click(m_wnd, "Refresh");
+
+            Select(1);
+            string[] names = null;
+            Ui.OnDialog(dialog =>
+            {
+                names = ((WndDvbLinkChannels) dialog).LvChannels.Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text).ToArray();
+                Ui.Click(dialog, "Close");
+            });
+            Ui.Click(m_wnd, "Show channels");
+            Assert.Equal(new[] { "Rai 1", "TV5 Monde" }, names);
+        }
+
+        [Fact]
+        public void ApplicationExitClosesTheWindow()
+        {
+            CancelEventArgs exit = new CancelEventArgs();
+            Application.Exit(exit);
+            Assert.False(exit.Cancel);
+            Assert.True(m_wnd.IsDisposed);
         }
 
         [Fact]

@@ -1,3 +1,4 @@
+using System;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -13,6 +14,14 @@ namespace GuideTool.Tests
             DialogResult result = new WndWait().ShowDialog("Working", true, (wnd, param) => seen = param, "param");
             Assert.Equal(DialogResult.OK, result);
             Assert.Equal("param", seen);
+        }
+
+        [Fact]
+        public void WorkThatFailsThrowsToTheCaller()
+        {
+            InvalidOperationException error = Assert.Throws<InvalidOperationException>(() =>
+                new WndWait().ShowDialog("Working", true, (wnd, param) => { throw new InvalidOperationException("failed"); }, null));
+            Assert.Equal("failed", error.Message);
         }
 
         [Fact]
