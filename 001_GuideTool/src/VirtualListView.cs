@@ -236,10 +236,6 @@ namespace GuideTool
       }
 
       if(outItemIndex != -1) {
-        si = new Win32.ScrollInfoStruct();
-        si.fMask = (int)(Win32.ScrollInfoMask.SIF_RANGE | Win32.ScrollInfoMask.SIF_PAGE | Win32.ScrollInfoMask.SIF_POS);
-        si.cbSize = Marshal.SizeOf(si);
-        Win32.GetScrollInfo(Handle, (int)Win32.ScrollBarType.SB_HORZ, ref si);
         // Every column is tested, column 0 included; sub-item rectangles are in client coordinates,
         // so horizontal scrolling is already in them. The test on x is strict, so a point on a
         // column border matches nothing.

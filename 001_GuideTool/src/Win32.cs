@@ -86,7 +86,6 @@ namespace GuideTool
   {
     public enum ScrollBarType
     {
-      SB_HORZ = 0,
       SB_VERT = 1,
     }
 
