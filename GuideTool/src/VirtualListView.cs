@@ -210,14 +210,14 @@ namespace GuideTool
         _editingControl.KeyPress -= new KeyPressEventHandler(_editControl_KeyPress);
         _editingControl.Visible = false;
         _editingControl = null;
-        _editItem = -1;
+        _editItem = INDEX_NO_ITEM;
         _editSubItem = -1;
         this.Focus();
       }
     }
 
     public void GetSubItemAt(int x, int y, out int outItemIndex, out int outSubItemIndex) {
-      outItemIndex = -1;
+      outItemIndex = INDEX_NO_ITEM;
       outSubItemIndex = -1;
       Rectangle rc;
 
@@ -235,7 +235,7 @@ namespace GuideTool
         }
       }
 
-      if(outItemIndex != -1) {
+      if(outItemIndex != INDEX_NO_ITEM) {
         // Every column is tested, column 0 included; sub-item rectangles are in client coordinates,
         // so horizontal scrolling is already in them. The test on x is strict, so a point on a
         // column border matches nothing.
@@ -394,28 +394,28 @@ namespace GuideTool
     /// <param name="index"></param>
     /// <param name="selected"></param>
     public void SelectItem(int index, bool selected) {
-      IntPtr ret = IntPtr.Zero;
+      IntPtr pItem = IntPtr.Zero;
       try {
         uint state = (uint)(selected ? 0x2 : 0);
         // LVITEM.state: http://msdn.microsoft.com/library/default.asp?url=/library/en-us/shellcc/platform/commctls/listview/structures/lvitem.asp
         // LVITEM.mask: http://msdn.microsoft.com/library/default.asp?url=/library/en-us/shellcc/platform/commctls/listview/structures/lvitem.asp
-        LVITEM value1 = default(LVITEM);
-        value1.mask = 8;
-        value1.iItem = index;
-        value1.iSubItem = 0;
-        value1.state = state;
-        value1.stateMask = 0x2;
-        ret = Marshal.AllocHGlobal(Marshal.SizeOf(value1.GetType()));
-        Marshal.StructureToPtr(value1, ret, true);
-        WindowsFunction.SendMessage(this.Handle, 0x102B, new IntPtr(index), ret);
+        LVITEM lvItem = default(LVITEM);
+        lvItem.mask = 8;
+        lvItem.iItem = index;
+        lvItem.iSubItem = 0;
+        lvItem.state = state;
+        lvItem.stateMask = 0x2;
+        pItem = Marshal.AllocHGlobal(Marshal.SizeOf(lvItem.GetType()));
+        Marshal.StructureToPtr(lvItem, pItem, true);
+        WindowsFunction.SendMessage(this.Handle, 0x102B, new IntPtr(index), pItem);
       }
       catch(Exception ex) {
         Trace.WriteLine("VirtualListView.SetItemState error=" + ex.Message);
         throw ex;
       }
       finally {
-        if(ret != IntPtr.Zero) {
-          Marshal.FreeHGlobal(ret);
+        if(pItem != IntPtr.Zero) {
+          Marshal.FreeHGlobal(pItem);
         }
       }
     }
@@ -552,7 +552,7 @@ namespace GuideTool
             if(((ushort)(key.ToInt32())) == VK_SPACE) {
               IntPtr focItem = WindowsFunction.SendMessage(this.Handle, 0x1042, IntPtr.Zero, IntPtr.Zero);
               int focIdx = focItem.ToInt32();
-              if(focIdx != -1)
+              if(focIdx != INDEX_NO_ITEM)
                 ToggleCheckBox(focIdx);
               // Space is marked handled so the base ListView does not also process it.
               bHandled = true;
@@ -596,13 +596,13 @@ namespace GuideTool
 
                   // The hit test returns the row index. The sub-item rectangle is taken for column
                   // 0 of that row.
-                  int subIdx = (int)WindowsFunction.SendMessageHitTest(this.Handle, 0x1039 /*LVM_SUBITEMHITTEST*/, IntPtr.Zero, ref lvhti);
-                  if(subIdx != INDEX_NO_ITEM) {
-                    System.Drawing.Rectangle rItemBounds = GetSubItemRect(subIdx, 0);
+                  int itemIdx = WindowsFunction.SendMessageHitTest(this.Handle, 0x1039 /*LVM_SUBITEMHITTEST*/, IntPtr.Zero, ref lvhti);
+                  if(itemIdx != INDEX_NO_ITEM) {
+                    System.Drawing.Rectangle rItemBounds = GetSubItemRect(itemIdx, 0);
 
                     // there was def. a checkbox, and we need to update that state.
                     if((((lvhti.flags & 8 /*LVHT_ONITEMSTATEICON*/) == 8) && (rItemBounds.Contains(lvhti.pt.x, lvhti.pt.y) == false)))
-                      ToggleCheckBox(subIdx);
+                      ToggleCheckBox(itemIdx);
 
 
                     Invalidate();
@@ -684,25 +684,24 @@ namespace GuideTool
     #region Image
 
     public void SetItemImage(int inItemIndex, int inSubItemIndex, int inImageIndex) {
-      IntPtr ret = IntPtr.Zero;
+      IntPtr pItem = IntPtr.Zero;
       try {
-        LVITEM value1 = default(LVITEM);
-        value1.mask = 3;
-        value1.iItem = inItemIndex;
-        value1.iSubItem = inSubItemIndex;
-        value1.iImage = inImageIndex;
-        ret = Marshal.AllocHGlobal(Marshal.SizeOf(value1.GetType()));
-        Marshal.StructureToPtr(value1, ret, true);
-        var IntPtrUnionParameter = new IntPtr(inItemIndex);
-        WindowsFunction.SendMessage(this.Handle, 0x1006, IntPtrUnionParameter, ret);
+        LVITEM lvItem = default(LVITEM);
+        lvItem.mask = 3;
+        lvItem.iItem = inItemIndex;
+        lvItem.iSubItem = inSubItemIndex;
+        lvItem.iImage = inImageIndex;
+        pItem = Marshal.AllocHGlobal(Marshal.SizeOf(lvItem.GetType()));
+        Marshal.StructureToPtr(lvItem, pItem, true);
+        WindowsFunction.SendMessage(this.Handle, 0x1006, new IntPtr(inItemIndex), pItem);
       }
       catch(Exception ex) {
         Trace.WriteLine("VirtualListView.SetItemState error=" + ex.Message);
         throw ex;
       }
       finally {
-        if(ret != IntPtr.Zero) {
-          Marshal.FreeHGlobal(ret);
+        if(pItem != IntPtr.Zero) {
+          Marshal.FreeHGlobal(pItem);
         }
       }
     }
@@ -735,7 +734,6 @@ namespace GuideTool
 
     public Rectangle GetItemRect(int iItem, ItemBoundsPortion bound) {
       IntPtr pRect = IntPtr.Zero;
-      Rectangle rect = new Rectangle();
       try {
         Rectangle rc = new Rectangle();
         // X carries the requested bounds portion into the message, which overwrites the buffer
@@ -745,8 +743,7 @@ namespace GuideTool
         Marshal.StructureToPtr(rc, pRect, true);
         Win32.SendMessage(this.Handle, 4110, new IntPtr(iItem), pRect);
         RECT edges = (RECT)Marshal.PtrToStructure(pRect, typeof(RECT));
-        rect = Rectangle.FromLTRB(edges.left, edges.top, edges.right, edges.bottom);
-        return rect;
+        return Rectangle.FromLTRB(edges.left, edges.top, edges.right, edges.bottom);
       }
       finally {
         Marshal.FreeHGlobal(pRect);
