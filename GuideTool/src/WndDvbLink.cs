@@ -7,7 +7,7 @@ namespace GuideTool
 {
   /// <summary>
   /// Handlers rely on RefreshData having run: every list row's Tag is a device that is a key in
-  /// m_dvbLinkChannels and m_backgoundScanningConfigs, and whose DeviceName is a key in m_tuners.
+  /// m_dvbLinkChannels and m_backgroundScanningConfigs, and whose DeviceName is a key in m_tuners.
   /// </summary>
   public class WndDvbLink : Form
   {
@@ -45,7 +45,7 @@ namespace GuideTool
     /// <summary>
     /// Holds only devices that have a tuner of the same name.
     /// </summary>
-    private Dictionary<DvbLinkConfigBase.DVBLinkDevice, BackgroundScanningConfig> m_backgoundScanningConfigs;
+    private Dictionary<DvbLinkConfigBase.DVBLinkDevice, BackgroundScanningConfig> m_backgroundScanningConfigs;
 
     public WndDvbLink(TvSetupBase tvSetup, DvbLinkConfigBase dvbLinkConfig)
     {
@@ -57,13 +57,13 @@ namespace GuideTool
       // http://stackoverflow.com/questions/485208/how-do-i-eliminate-flicker-in-a-listview-control-as-its-displaying-items-in-thei
       if (!SystemInformation.TerminalServerSession)
       {
-        System.Reflection.PropertyInfo aProp =
+        System.Reflection.PropertyInfo doubleBufferedProperty =
           typeof (System.Windows.Forms.Control).GetProperty(
             "DoubleBuffered",
             System.Reflection.BindingFlags.NonPublic |
             System.Reflection.BindingFlags.Instance);
 
-        aProp.SetValue(LvTuners, true, null);
+        doubleBufferedProperty.SetValue(LvTuners, true, null);
       }
 
       this.Icon = GuideTool.Properties.Resources.IconMediaCenter;
@@ -409,7 +409,7 @@ namespace GuideTool
     {
       // The command update enables this button only for a single selected row.
       DvbLinkConfigBase.DVBLinkDevice device = (DvbLinkConfigBase.DVBLinkDevice) LvTuners.SelectedItems[0].Tag;
-      var config = m_backgoundScanningConfigs[device];
+      var config = m_backgroundScanningConfigs[device];
       WndBackgroundScanning w = new WndBackgroundScanning();
       w.CbEnabled.Checked = config.Enabled;
       w.EbScanIntervalSeconds.Text = config.ScanIntervalSeconds.ToString();
@@ -447,7 +447,7 @@ namespace GuideTool
         return;
       }
 
-      m_backgoundScanningConfigs[device] = newConfig;
+      m_backgroundScanningConfigs[device] = newConfig;
       LvTuners.SelectedItems[0].SubItems[LvTunersColBackgroundScanning.Index].Text = newConfig.ColumnText;
     }
 
@@ -549,7 +549,7 @@ namespace GuideTool
 
       m_dvbLinkChannels = dvbLinkChannels;
       m_tuners = tunerIds;
-      m_backgoundScanningConfigs = backgroundScanningConfigs;
+      m_backgroundScanningConfigs = backgroundScanningConfigs;
       LvTuners.Items.Clear();
       // Only devices with a matching tuner are listed, so every Tag is a key in all three maps.
       foreach (DvbLinkConfigBase.DVBLinkDevice device in devices)
@@ -562,7 +562,7 @@ namespace GuideTool
               device.SatelliteName,
               device.SourceName,
               m_dvbLinkChannels[device].Count.ToString(),
-              m_backgoundScanningConfigs[device].ColumnText
+              m_backgroundScanningConfigs[device].ColumnText
             });
           lvItem.Tag = device;
           LvTuners.Items.Add(lvItem);
