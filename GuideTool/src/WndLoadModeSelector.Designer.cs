@@ -29,13 +29,13 @@ namespace GuideTool
         private void InitializeComponent()
         {
             this.RbGuideService = new System.Windows.Forms.RadioButton();
-            this.label1 = new System.Windows.Forms.Label();
-            this.label2 = new System.Windows.Forms.Label();
+            this.LblGuideServiceDescription = new System.Windows.Forms.Label();
+            this.LblInstructions = new System.Windows.Forms.Label();
             this.RbCallSign = new System.Windows.Forms.RadioButton();
-            this.label3 = new System.Windows.Forms.Label();
+            this.LblCallSignDescription = new System.Windows.Forms.Label();
             this.RbNumber = new System.Windows.Forms.RadioButton();
-            this.label4 = new System.Windows.Forms.Label();
-            this.label5 = new System.Windows.Forms.Label();
+            this.LblNumberDescription = new System.Windows.Forms.Label();
+            this.LblNote = new System.Windows.Forms.Label();
             this.BtnCancel = new System.Windows.Forms.Button();
             this.BtnOk = new System.Windows.Forms.Button();
             this.SuspendLayout();
@@ -52,21 +52,21 @@ namespace GuideTool
             this.RbGuideService.Text = "Guide Service";
             this.RbGuideService.UseVisualStyleBackColor = true;
             // 
-            // label1
+            // LblGuideServiceDescription
             // 
-            this.label1.Location = new System.Drawing.Point(31, 66);
-            this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(444, 32);
-            this.label1.TabIndex = 1;
-            this.label1.Text = "Restores channels\' call-sign, number and visibility.";
+            this.LblGuideServiceDescription.Location = new System.Drawing.Point(31, 66);
+            this.LblGuideServiceDescription.Name = "LblGuideServiceDescription";
+            this.LblGuideServiceDescription.Size = new System.Drawing.Size(444, 32);
+            this.LblGuideServiceDescription.TabIndex = 1;
+            this.LblGuideServiceDescription.Text = "Restores channels\' call-sign, number and visibility.";
             // 
-            // label2
+            // LblInstructions
             // 
-            this.label2.Location = new System.Drawing.Point(12, 15);
-            this.label2.Name = "label2";
-            this.label2.Size = new System.Drawing.Size(444, 23);
-            this.label2.TabIndex = 1;
-            this.label2.Text = "Restore channels by matching their actual:";
+            this.LblInstructions.Location = new System.Drawing.Point(12, 15);
+            this.LblInstructions.Name = "LblInstructions";
+            this.LblInstructions.Size = new System.Drawing.Size(444, 23);
+            this.LblInstructions.TabIndex = 1;
+            this.LblInstructions.Text = "Restore channels by matching their actual:";
             // 
             // RbCallSign
             // 
@@ -78,13 +78,13 @@ namespace GuideTool
             this.RbCallSign.Text = "Call-Sign";
             this.RbCallSign.UseVisualStyleBackColor = true;
             // 
-            // label3
+            // LblCallSignDescription
             // 
-            this.label3.Location = new System.Drawing.Point(31, 126);
-            this.label3.Name = "label3";
-            this.label3.Size = new System.Drawing.Size(444, 32);
-            this.label3.TabIndex = 1;
-            this.label3.Text = "Restores channels\' guide service, number and visibility.";
+            this.LblCallSignDescription.Location = new System.Drawing.Point(31, 126);
+            this.LblCallSignDescription.Name = "LblCallSignDescription";
+            this.LblCallSignDescription.Size = new System.Drawing.Size(444, 32);
+            this.LblCallSignDescription.TabIndex = 1;
+            this.LblCallSignDescription.Text = "Restores channels\' guide service, number and visibility.";
             // 
             // RbNumber
             // 
@@ -96,21 +96,21 @@ namespace GuideTool
             this.RbNumber.Text = "Number";
             this.RbNumber.UseVisualStyleBackColor = true;
             // 
-            // label4
+            // LblNumberDescription
             // 
-            this.label4.Location = new System.Drawing.Point(31, 186);
-            this.label4.Name = "label4";
-            this.label4.Size = new System.Drawing.Size(444, 32);
-            this.label4.TabIndex = 1;
-            this.label4.Text = "Restores channels\' guide service, call-sign and visibility.";
+            this.LblNumberDescription.Location = new System.Drawing.Point(31, 186);
+            this.LblNumberDescription.Name = "LblNumberDescription";
+            this.LblNumberDescription.Size = new System.Drawing.Size(444, 32);
+            this.LblNumberDescription.TabIndex = 1;
+            this.LblNumberDescription.Text = "Restores channels\' guide service, call-sign and visibility.";
             // 
-            // label5
+            // LblNote
             // 
-            this.label5.Location = new System.Drawing.Point(15, 229);
-            this.label5.Name = "label5";
-            this.label5.Size = new System.Drawing.Size(460, 42);
-            this.label5.TabIndex = 2;
-            this.label5.Text = "Note: Restore modifications will be applied on channels whose current criteria ar" +
+            this.LblNote.Location = new System.Drawing.Point(15, 229);
+            this.LblNote.Name = "LblNote";
+            this.LblNote.Size = new System.Drawing.Size(460, 42);
+            this.LblNote.TabIndex = 2;
+            this.LblNote.Text = "Note: Restore modifications will be applied on channels whose current criteria ar" +
     "e matching the selected criteria stored in the XML file.";
             // 
             // BtnCancel
@@ -144,11 +144,11 @@ namespace GuideTool
             this.ClientSize = new System.Drawing.Size(487, 319);
             this.Controls.Add(this.BtnCancel);
             this.Controls.Add(this.BtnOk);
-            this.Controls.Add(this.label5);
-            this.Controls.Add(this.label2);
-            this.Controls.Add(this.label4);
-            this.Controls.Add(this.label3);
-            this.Controls.Add(this.label1);
+            this.Controls.Add(this.LblNote);
+            this.Controls.Add(this.LblInstructions);
+            this.Controls.Add(this.LblNumberDescription);
+            this.Controls.Add(this.LblCallSignDescription);
+            this.Controls.Add(this.LblGuideServiceDescription);
             this.Controls.Add(this.RbNumber);
             this.Controls.Add(this.RbCallSign);
             this.Controls.Add(this.RbGuideService);
@@ -168,13 +168,13 @@ namespace GuideTool
         #endregion
 
         public System.Windows.Forms.RadioButton RbGuideService;
-        private System.Windows.Forms.Label label1;
-        private System.Windows.Forms.Label label2;
+        private System.Windows.Forms.Label LblGuideServiceDescription;
+        private System.Windows.Forms.Label LblInstructions;
         public System.Windows.Forms.RadioButton RbCallSign;
-        private System.Windows.Forms.Label label3;
+        private System.Windows.Forms.Label LblCallSignDescription;
         public System.Windows.Forms.RadioButton RbNumber;
-        private System.Windows.Forms.Label label4;
-        private System.Windows.Forms.Label label5;
+        private System.Windows.Forms.Label LblNumberDescription;
+        private System.Windows.Forms.Label LblNote;
         private System.Windows.Forms.Button BtnCancel;
         private System.Windows.Forms.Button BtnOk;
     }
